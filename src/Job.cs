@@ -19,10 +19,11 @@ public class Job {
 		}
 		public void Update(float time)
 		{
-			// Stops counting at zero or just below, so the bonus shrinks toward nothing but the
-			// base price stays.
+			// Stops counting at zero, so the bonus shrinks to nothing but the base price stays.
 			if(BTime > 0)
 				BTime -= time;
+			if(BTime < 0)
+				BTime = 0;
 
 
 		}
