@@ -139,8 +139,9 @@ public class TaxiScript : MonoBehaviour {
 		foreach(GameObject p in passagers)
 		{
 			tmpPosition = new Rect(p.transform.position.x,p.transform.position.y,0.3f,0.8f);
-			// Picks up at most one passenger per frame, the first whose box overlaps the taxi's.
-			if(mainPosition.Overlaps(tmpPosition))
+			// Picks up at most one passenger per frame, the first clone whose box overlaps the taxi's;
+			// the template stays for the spawner to clone.
+			if(mainPosition.Overlaps(tmpPosition) && !p.GetComponent<PassengersScript>().Model)
 			{
 				Destroy(p.gameObject);
 				Jobs.Add(CreateJob());
@@ -161,8 +162,7 @@ public class TaxiScript : MonoBehaviour {
 
 		signal = (GameObject)Instantiate(GameObject.FindGameObjectWithTag("Signal"));
 		signal.transform.position = new Vector3(dest.transform.position.x, dest.transform.position.y+1,3);
-		// 1/Random.value is at least 1, so each channel clamps to full and the signal shows white.
-		signal.GetComponent<SpriteRenderer>().color = new Color(1/Random.value,1/Random.value,1/Random.value);
+		signal.GetComponent<SpriteRenderer>().color = new Color(Random.value,Random.value,Random.value);
 
 		// Bonus rate 1 to 11 per second left, bonus window 5 to 20 seconds.
 		return new Job(new Rect(dest.transform.position.x,dest.transform.position.y,0.3f,0.8f),Random.Range(1f,11f),Random.Range(5f,20f),signal);

@@ -119,6 +119,9 @@ public class GameTests {
 	public void PicksUpAndDeliversForAFare() {
 		Play("click Start\n0 0 0.1\n");
 		TaxiScript taxi = Taxi();
+		Put(Named("Passanger")[0], -4, -0.5f);
+		Assert.Contains("Passenger : 0 /2", Program.Run("0 0 0.1"));
+		Assert.Single(Named("Passanger"));
 		Put(taxi.gameObject, Named("Passanger(Clone)")[0].transform.position.x - 0.3f, -0.3f);
 		Assert.Contains("Passenger : 1 /2", Program.Run("0 0 0.1"));
 		Assert.Empty(Named("Passanger(Clone)"));
@@ -134,8 +137,11 @@ public class GameTests {
 	public void TakesAtMostMaxPassengerPassengers() {
 		Play("click Start\n0 0 0.1\n");
 		GameObject model = GameObject.FindGameObjectWithTag("Passanger");
-		for (int i = 0; i < 3; i++)
-			Put((GameObject)Object.Instantiate(model), -4, -0.5f);
+		for (int i = 0; i < 3; i++) {
+			GameObject clone = (GameObject)Object.Instantiate(model);
+			clone.GetComponent<PassengersScript>().Model = false;
+			Put(clone, -4, -0.5f);
+		}
 		Assert.Contains("Passenger : 2 /2", Program.Run("0 0 0.2"));
 		Assert.Single(Named("Passanger(Clone)"), p => p.transform.position.x == -4);
 	}
