@@ -42,12 +42,11 @@ public class PassengersScript : MonoBehaviour {
 			if(!direction)
 				transform.Translate(-Speed * Time.deltaTime, 0, 0);
 
-			// leftOk probes the ground ahead when moving right, so the walker turns back at a
-			// ledge.
-			if(direction && !leftOk)
+			// The walker turns back at a ledge.
+			if(direction && !rightOk)
 				ChangerDirection();
 
-			if(!direction && !rightOk)
+			if(!direction && !leftOk)
 				ChangerDirection();
 		}
 		else
@@ -84,8 +83,8 @@ public class PassengersScript : MonoBehaviour {
 	void FixedUpdate()
 	{
 		// Small circles just under the feet, 0.1 to each side, check for ground on layer Sol.
-		rightOk = Physics2D.OverlapCircle(new Vector2(transform.position.x - 0.1f, transform.position.y -0.45f),0.01f,Sol);
-		leftOk = Physics2D.OverlapCircle(new Vector2( transform.position.x + 0.1f, transform.position.y -0.45f), 0.01f,Sol);		
+		leftOk = Physics2D.OverlapCircle(new Vector2(transform.position.x - 0.1f, transform.position.y -0.45f),0.01f,Sol);
+		rightOk = Physics2D.OverlapCircle(new Vector2( transform.position.x + 0.1f, transform.position.y -0.45f), 0.01f,Sol);		
 	}
 
 	void ChangerDirection()
