@@ -40,7 +40,6 @@ public class Job {
 		public float GetMoney()
 		{
 			// Base fare 50 plus seconds left times rate, e.g. 8 s left at 3 gives 74.
-			float res = Price + (BTime * Bonus);
-			return res;	
+			return Price + (BTime * Bonus);
 		}
 		}

@@ -67,8 +67,7 @@ public class PassengersScript : MonoBehaviour {
 		// equal odds.
 		if(StateChangeTime <= 0)
 		{
-			int etat = 0;
-			etat = Random.Range(0,3);
+			int etat = Random.Range(0,3);
 			if(etat == 0)
 				State = Etat.Wait;
 			else if(etat == 1)
